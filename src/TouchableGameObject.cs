@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TouchableGameObject : MonoBehaviour
+{
+	public void Touched()
+	{
+	}
+}
