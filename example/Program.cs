@@ -220,6 +220,8 @@ public static class Program
 			UnityEngine.Random.InitState(int.Parse(args[1]));
 		}
 		LoadScene(args.Length > 0 ? int.Parse(args[0]) : 1);
+		// The scene starts before anything is typed.
+		Engine.Frame();
 		string line;
 		while((line = Console.ReadLine()) != null) {
 			try {

@@ -81,7 +81,7 @@ public class GameTests
 		Run($"wait 1.1");
 		Assert.Equal(2, HoleMobs().Count);
 		game.spawner.StopSpawner();
-		Run($"wait 0.5");
+		Run($"wait 1");
 		Assert.Equal(2, HoleMobs().Count);
 		Load(1, 0.02f);
 		Run($"wait 0.5");
