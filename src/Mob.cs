@@ -96,9 +96,11 @@ public class Mob : MonoBehaviour
 		if(type == 0) {
 			KillSlime();
 		} else if(type == 1) {
-			// A skin-1337 creeper clears every tracked mob instead of playing its own hit effects.
+			// A skin-1337 creeper clears every tracked mob, then dies as they do, instead of playing its
+			// own hit effects.
 			if(skin == 1337) {
 				spawner.KillAll();
+				KillCreeper();
 			} else {
 				AudioSource.PlayClipAtPoint(sounds[snd],transform.position,2f);
 				

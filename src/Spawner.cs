@@ -116,7 +116,7 @@ public class Spawner : MonoBehaviour
 			spawnNum = Random.Range(0,spawners.Length);
 			lazy++;
 		} while(spawnersActive[spawnNum] == true && lazy < 8);
-		if(lazy >= 8) {
+		if(spawnersActive[spawnNum] == true) {
 			// couldnt find any empty holes
 			nextSpawnTime = Time.time + spawnInterval;
 			return;
@@ -174,8 +174,10 @@ public class Spawner : MonoBehaviour
 	
 	public void MakeHoleActive(int i, GameObject mob)
 	{
-		// Frees hole i and stops tracking the mob; must run once for every mob that leaves a hole.
-		spawnersActive[i] = false;
-		listMobs.Remove(mob);
+		// Frees hole i only while the mob is tracked, so a dying mob that leaves again cannot free
+		// the hole once a new mob fills it.
+		if(listMobs.Remove(mob) == true) {
+			spawnersActive[i] = false;
+		}
 	}
 }

@@ -33,7 +33,7 @@ public class Timer : MonoBehaviour
 	
 	public void PauseTimer(bool paused)
 	{
-		isRunning = paused;
+		isRunning = !paused;
 	}
 	
 	float timeScaleRestore;

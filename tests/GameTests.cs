@@ -190,7 +190,7 @@ public class GameTests
 		creeper.SetSkin(1337);
 		Assert.Equal("Top 2", creeper.colorMaterials[0].material.name);
 		Tap(creeper.gameObject);
-		Assert.Equal(new[] { creeper }, HoleMobs());
+		Assert.Empty(HoleMobs());
 		Run($"wait 0.3");
 		Assert.Equal(6, HoleMobs().Count(m => m != creeper));
 	}
@@ -228,11 +228,10 @@ public class GameTests
 		Timer timer = Load(1).timer;
 		timer.RemoveTime(5f);
 		Assert.Equal(24.98f, timer.timeRemaining, 3);
-		// PauseTimer's argument sets isRunning as it is.
-		timer.PauseTimer(false);
+		timer.PauseTimer(true);
 		Run($"wait 1");
 		Assert.Equal(24.98f, timer.timeRemaining, 3);
-		timer.PauseTimer(true);
+		timer.PauseTimer(false);
 		Run($"wait 1");
 		Assert.Equal(23.98f, timer.timeRemaining, 2);
 		timer.RemoveTime(30f);
