@@ -109,13 +109,13 @@ public class Spawner : MonoBehaviour
 	void NewSpawn()
 	{
 		int chance = Random.Range(0,100);
-		int lazy = 0;
+		int tries = 0;
 		int spawnNum = 0;
 		// find an empty spawn location
 		do {
 			spawnNum = Random.Range(0,spawners.Length);
-			lazy++;
-		} while(spawnersActive[spawnNum] == true && lazy < 8);
+			tries++;
+		} while(spawnersActive[spawnNum] == true && tries < 8);
 		if(spawnersActive[spawnNum] == true) {
 			// couldnt find any empty holes
 			nextSpawnTime = Time.time + spawnInterval;
@@ -136,13 +136,13 @@ public class Spawner : MonoBehaviour
 			mob.SetSpawner(this);
 			listMobs.Add(obj);
 		} else {
-			int rand = 0;
+			int slimeIndex = 0;
 			if(chance > 60 && level >= 7) {
-				rand = 2;
+				slimeIndex = 2;
 			} else if(chance > 40 && level >= 2) {
-				rand = 1;
+				slimeIndex = 1;
 			}
-			GameObject obj = Instantiate(slimes[rand],spawners[spawnNum].transform.position,spawners[spawnNum].transform.rotation) as GameObject;
+			GameObject obj = Instantiate(slimes[slimeIndex],spawners[spawnNum].transform.position,spawners[spawnNum].transform.rotation) as GameObject;
 			obj.transform.parent = spawners[spawnNum].transform;
 			obj.rigidbody.AddForce(new Vector3(0f,600f,0f));
 			Mob mob = obj.GetComponent<Mob>();
@@ -158,8 +158,7 @@ public class Spawner : MonoBehaviour
 	{
 		Debug.Log(listMobs.Count + " mobs alive.");
 		for(int i=0; i<listMobs.Count; i++) {
-			GameObject thisObj = listMobs[i];
-			Mob mob = thisObj.GetComponent<Mob>();
+			Mob mob = listMobs[i].GetComponent<Mob>();
 			// KillSlime and KillCreeper do not touch listMobs, so the list stays stable during the
 			// loop and is cleared afterwards.
 			spawnersActive[mob.holeNumber] = false;
