@@ -55,20 +55,16 @@ public class TapControl : MonoBehaviour
 	protected virtual void Update()
 	{
 		// single touch (only interested in start)
-		var ray = default(Ray);
-		
 		if(Input.touchCount > 0) {
 	        // Every touch starting this frame casts its own ray, so several fingers can hit
 	        // several mobs. The mouse is read only when there are no touches.
 	        for(int i=0; i<Input.touchCount; ++i) {
-	            if((Input.GetTouch(i).phase == TouchPhase.Began)) {
-					ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
-					RayInDirection(ray);
+	            if(Input.GetTouch(i).phase == TouchPhase.Began) {
+					RayInDirection(Camera.main.ScreenPointToRay(Input.GetTouch(i).position));
 	            }
 	        }
 	    } else if(Input.GetMouseButtonDown(0)) {
-			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-			RayInDirection(ray);
+			RayInDirection(Camera.main.ScreenPointToRay(Input.mousePosition));
 		}
 	}
 }
