@@ -7,22 +7,22 @@ public class StatusEffect : MonoBehaviour
 	public bool isIcon;
 	public tk2dSprite sprClock;
 	
-	tk2dTextMesh txtScore;
+	tk2dTextMesh txtStatus;
 	float alpha;
 	
 	// Use this for initialization
 	void Start ()
 	{
-		txtScore = gameObject.GetComponent<tk2dTextMesh>();
+		txtStatus = gameObject.GetComponent<tk2dTextMesh>();
 		alpha = 1f;
 	}
 	
 	public void SetText(string text)
 	{
 		// Fetched here too because this is called right after Instantiate, before Start has run.
-		txtScore = gameObject.GetComponent<tk2dTextMesh>();
-		txtScore.text = text;
-		txtScore.Commit();
+		txtStatus = gameObject.GetComponent<tk2dTextMesh>();
+		txtStatus.text = text;
+		txtStatus.Commit();
 	}
 
 	// Update is called once per frame
@@ -33,9 +33,9 @@ public class StatusEffect : MonoBehaviour
 			// Fades at alphaSpeed squared per second: alphaSpeed 2 takes full alpha to zero in
 			// 0.25 s, then the object is destroyed.
 			alpha -= alphaSpeed * alphaSpeed * Time.deltaTime;
-			Color colour = txtScore.color;
+			Color colour = txtStatus.color;
 			colour.a = alpha;
-			txtScore.color = colour;
+			txtStatus.color = colour;
 			
 			// isIcon requires sprClock to be assigned.
 			if(isIcon == true) {
