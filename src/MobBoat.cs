@@ -35,8 +35,8 @@ public class MobBoat : MonoBehaviour
 	void Update ()
 	{
 		if(isMoving == true) {
-			float current = (Time.time - startTime) * speed;
-			float fraction = current / journeyLength;
+			float distanceCovered = (Time.time - startTime) * speed;
+			float fraction = distanceCovered / journeyLength;
 			// Lerp clamps fractions above 1, so a late frame snaps to the waypoint; the overshoot
 			// is dropped when the next segment restarts its clock.
 			transform.position = Vector3.Lerp(spawner.waypoints[currentWaypoint-1].position,spawner.waypoints[currentWaypoint].position,fraction);
