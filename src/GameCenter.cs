@@ -44,7 +44,7 @@ public class GameCenter : MonoBehaviour
 		case 8: board = "LEADERBOARD_ID_LEVEL_8"; break;
 		case 9: board = "LEADERBOARD_ID_LEVEL_9"; break;
 		default: break;
-		};
+		}
 
 	    Social.ReportScore (score, board, (bool success) => {
 	        if (success) {
@@ -116,7 +116,7 @@ public class GameCenter : MonoBehaviour
 		case 8: board = "LEADERBOARD_ID_LEVEL_8"; break;
 		case 9: board = "LEADERBOARD_ID_LEVEL_9"; break;
 		default: break;
-		};
+		}
 		((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI(board);
 	}
 	
