@@ -192,7 +192,7 @@ public class GameTests
 		Tap(creeper.gameObject);
 		Assert.Empty(HoleMobs());
 		Run($"wait 0.3");
-		Assert.Equal(6, HoleMobs().Count(m => m != creeper));
+		Assert.Equal(6, HoleMobs().Count);
 	}
 	
 	[Fact]
